@@ -75,6 +75,7 @@ public class Button_FBInvite : MonoBehaviour {
     void onInitComplete()
     {
         FB.ActivateApp();
+        FB.GetAppLink(DeepLinkCallback);
 
         if (FB.IsLoggedIn)
         {

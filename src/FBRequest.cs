@@ -42,7 +42,7 @@ public class FBRequest : MonoBehaviour {
 		}  else {
 			Debug.Log("SSS: " + Facebook.Unity.Utilities.ToJson(result.ResultDictionary).ToString());
 
-			List<object> listFriend = result.ResultDictionary["data"] as List<object>;
+			listFriend = result.ResultDictionary["data"] as List<object>;
 			Debug.Log("COUNT: "+listFriend.Count);
 
 			for (var i = 0; i < listFriend.Count; i++) {
