@@ -58,7 +58,8 @@ namespace Facebook.Unity
 		public static bool UserAccepts = true;
 		public static string UserId = "10000001";
 		public static string AppLink = "";
-		public static string GraphPath = Path.Combine(AppContext.BaseDirectory, "graph.json");
+		static readonly string graphFile = Path.Combine(AppContext.BaseDirectory, "graph.json");
+		public static string GraphPath = graphFile;
 
 		public static HideUnityDelegate OnHideUnity;
 		static int posts;
@@ -73,7 +74,7 @@ namespace Facebook.Unity
 			AccessToken.CurrentAccessToken = null;
 			UserAccepts = true;
 			AppLink = "";
-			GraphPath = Path.Combine(AppContext.BaseDirectory, "graph.json");
+			GraphPath = graphFile;
 		}
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)

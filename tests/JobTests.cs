@@ -33,6 +33,7 @@ public class JobTests
 	static FieldInfo Static<T>(string name) { return typeof(T).GetField(name, BindingFlags.NonPublic | BindingFlags.Static); }
 	static T Add<T>() where T : Component, new() { return new GameObject().AddComponent<T>(); }
 	static void Online(bool online) { Application.internetReachability = online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+	static int[] Powers(Power power) { return new[] { power.GetPWBom(), power.GetPWArrow(), power.GetPWColor() }; }
 	int Count(string text) { return Regex.Matches(log.ToString(), Regex.Escape(text)).Count; }
 
 	// Shows the no-connection popup when offline, then closes it.
@@ -194,7 +195,7 @@ public class JobTests
 		FB.LogInWithReadPermissions(new[] { "public_profile" }, null);
 		Engine.Frame();
 		Assert.StartsWith("Thanks", popup.textError.text);
-		Assert.Equal(new[] { 5, 5, 5 }, new[] { check.power.GetPWBom(), check.power.GetPWArrow(), check.power.GetPWColor() });
+		Assert.Equal(new[] { 5, 5, 5 }, Powers(check.power));
 	}
 
 	[Fact]
@@ -216,7 +217,7 @@ public class JobTests
 		FB.LogInWithReadPermissions(new[] { "public_profile" }, null);
 		Engine.Frame();
 		Assert.False(popup.gameObject.activeSelf);
-		Assert.Equal(new[] { 5, 5, 5 }, new[] { check.power.GetPWBom(), check.power.GetPWArrow(), check.power.GetPWColor() });
+		Assert.Equal(new[] { 5, 5, 5 }, Powers(check.power));
 		Engine.Reset(Directory.CreateTempSubdirectory().FullName);
 		Check();
 		Engine.Frame();
