@@ -14,7 +14,7 @@ namespace Facebook.Unity
 	public delegate void HideUnityDelegate(bool isUnityShown);
 	public delegate void FacebookDelegate<T>(T result);
 
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{
@@ -119,7 +119,7 @@ namespace Facebook.Unity
 		{
 			var data = JsonDocument.Parse(File.ReadAllText(GraphPath)).RootElement;
 			callback(data.TryGetProperty(query, out var answer)
-				? new Result { RawResult = answer.GetRawText(), ResultDictionary = (IDictionary<string, object>)Value(answer) }
+				? new Result { ResultDictionary = (IDictionary<string, object>)Value(answer) }
 				: new Result { Error = "Graph API: no data for " + query });
 		}
 
