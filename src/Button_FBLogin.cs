@@ -8,6 +8,7 @@ public class Button_FBLogin : MonoBehaviour
 {
     public GameObject bttLogin;
     public popupError popupErr;
+    public bool isLoggingIn;
     void Start()
     {
         if (!FB.IsInitialized)
@@ -62,6 +63,7 @@ public class Button_FBLogin : MonoBehaviour
         {
             // All three read permissions are requested together in a single login dialog.
             var permissions = new List<string>(){"public_profile", "email", "user_friends"};
+            isLoggingIn = true;
             FB.LogInWithReadPermissions(permissions, this.authCallback);
         }
         else 
@@ -72,6 +74,7 @@ public class Button_FBLogin : MonoBehaviour
 
     void authCallback(ILoginResult result)
     {
+        isLoggingIn = false;
         // Success is taken from FB.IsLoggedIn rather than from the result, so any login that ends
         // without a session is logged as a cancel.
         if (FB.IsLoggedIn)

@@ -95,13 +95,16 @@ public class Button_FBPost : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Polls once per frame until login completes, so it can be started right after opening the
-	/// login dialog.
+	/// Polls once per frame while the login dialog is open, so it can be started right after opening
+	/// it; a login that ends without a session drops the post.
 	/// </summary>
 	IEnumerator ShareFB ()
 	{
-		while (!FB.IsLoggedIn) {
+		while (!FB.IsLoggedIn && login.isLoggingIn) {
 			yield return null;
+		}
+		if (!FB.IsLoggedIn) {
+			yield break;
 		}
 		if (scoreCurent != null && levelCurent != null) {
 			feedCaption = "I have achieved "+scoreCurent.text +" score at level "+levelCurent.text+". You download this game now and race with me.";

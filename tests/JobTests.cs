@@ -135,7 +135,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void DeclinedLoginIsLoggedAndAWaitingPostGoesOutOnceLoginCompletes()
+	public void DeclinedLoginIsLoggedAndDropsTheWaitingPost()
 	{
 		var login = Login();
 		var post = Post();
@@ -145,12 +145,10 @@ public class JobTests
 		Assert.Equal(1, Count("User cancelled login"));
 		Assert.True(login.bttLogin.activeSelf);
 		post.FBPostButtonPressed();
-		Engine.Frame();
-		Assert.Equal(0, Count("FB dialog: post"));
 		FB.UserAccepts = true;
 		login.FBLoginButtonPressed();
 		Engine.Frame();
-		Assert.Equal(1, Count("\"I have achieved 1250 score at level 7."));
+		Assert.Equal(0, Count("FB dialog: post"));
 	}
 
 	[Fact]
