@@ -176,9 +176,11 @@ public class Button_FBPost : MonoBehaviour
 
 			intentObject.Call<AndroidJavaObject>("setAction",intentClass.GetStatic<string>("ACTION_SEND"));
 
-			AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-
-			AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse","file://" + destination);
+			// A content URI from the FileProvider in src/Plugins/Android.
+			AndroidJavaClass providerClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+			AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject>("getUriForFile",activity,Application.identifier + ".fileprovider",new AndroidJavaObject("java.io.File",destination));
+			intentObject.Call<AndroidJavaObject>("addFlags",1); // FLAG_GRANT_READ_URI_PERMISSION
 
 			intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
 			intentObject.Call<AndroidJavaObject>("setType","text/plain");

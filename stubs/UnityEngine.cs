@@ -104,6 +104,7 @@ namespace UnityEngine
 	{
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static bool isEditor;
+		public static string identifier = "com.example.bubblegame";
 		public static string persistentDataPath = Path.GetTempPath();
 	}
 

@@ -161,7 +161,7 @@ public class JobTests
 		post.ButtonShareImage();
 		Engine.Frame();
 		var file = Directory.GetFiles(data, "*.png").Single();
-		Assert.Contains("EXTRA_STREAM, android.net.Uri.parse(file://" + file + ")", log.ToString());
+		Assert.Contains("addFlags(1), putExtra(android.content.Intent.EXTRA_STREAM, androidx.core.content.FileProvider.getUriForFile(com.unity3d.player.UnityPlayer.currentActivity, com.example.bubblegame.fileprovider, java.io.File(" + file + "))", log.ToString());
 		Assert.Contains("EXTRA_TEXT, " + BaseManager.GetInstance().caption, log.ToString());
 		Assert.True(post.buttonShare.enabled);
 	}
