@@ -36,7 +36,7 @@ public class Button_FBPost : MonoBehaviour
 			initFBInfo();
 			if (!FB.IsLoggedIn) {
 				
-				login = new Button_FBLogin();
+				if (login == null) login = new Button_FBLogin();
 
 				if (!FB.IsInitialized) { 
 					// Initialize the Facebook SDK
@@ -164,6 +164,7 @@ public class Button_FBPost : MonoBehaviour
 		screenTexture.ReadPixels (new Rect (0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
 		screenTexture.Apply ();
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// The file name has one-second resolution, so two shares in the same second write the same
 		// file and the later one overwrites it.
 		string destination = Path.Combine(Application.persistentDataPath,System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class Object { }
+	public class Object { public static void Destroy(Object obj) { } }
 
 	public class Component : Object
 	{
