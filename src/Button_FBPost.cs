@@ -177,10 +177,13 @@ public class Button_FBPost : MonoBehaviour
 
 			intentObject.Call<AndroidJavaObject>("setAction",intentClass.GetStatic<string>("ACTION_SEND"));
 
+			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+
+			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+
 			// A content URI from the FileProvider in src/Plugins/Android.
 			AndroidJavaClass providerClass = new AndroidJavaClass("androidx.core.content.FileProvider");
-			AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject>("getUriForFile",activity,Application.identifier + ".fileprovider",new AndroidJavaObject("java.io.File",destination));
+			AndroidJavaObject uriObject = providerClass.CallStatic<AndroidJavaObject>("getUriForFile",currentActivity,Application.identifier + ".fileprovider",new AndroidJavaObject("java.io.File",destination));
 			intentObject.Call<AndroidJavaObject>("addFlags",1); // FLAG_GRANT_READ_URI_PERMISSION
 
 			intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_STREAM"),uriObject);
@@ -189,10 +192,6 @@ public class Button_FBPost : MonoBehaviour
 			intentObject.Call<AndroidJavaObject>("putExtra",intentClass.GetStatic<string>("EXTRA_SUBJECT"),"SUBJECT");
 			// setType replaces the type that was set earlier, so the intent is sent as image/jpeg.
 			intentObject.Call<AndroidJavaObject>("setType","image/jpeg");
-
-			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-
-			AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 
 			currentActivity.Call("startActivity",intentObject);
 		}
