@@ -161,7 +161,7 @@ public class Button_FBPost : MonoBehaviour
 		// Waits for the end of the frame so that ReadPixels reads the fully rendered screen.
 		yield return new WaitForEndOfFrame ();
 		Texture2D screenTexture = new Texture2D (Screen.width, Screen.height, TextureFormat.RGB24, true);
-		screenTexture.ReadPixels (new Rect (0f, 0f, (float)Screen.width, (float)Screen.height), 0, 0);
+		screenTexture.ReadPixels (new Rect (0f, 0f, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply ();
 		byte[] dataToSave = screenTexture.EncodeToPNG();
 		Destroy(screenTexture);
