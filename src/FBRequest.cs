@@ -40,7 +40,7 @@ public class FBRequest : MonoBehaviour {
 		if (!string.IsNullOrEmpty (result.Error)) {
 			Debug.Log(result.Error);
 		}  else {
-			Debug.Log("SSS: " + Facebook.Unity.Utilities.ToJson(result.ResultDictionary).ToString());
+			Debug.Log("SSS: " + Facebook.Unity.Utilities.ToJson(result.ResultDictionary));
 
 			listFriend = result.ResultDictionary["data"] as List<object>;
 			Debug.Log("COUNT: "+listFriend.Count);
